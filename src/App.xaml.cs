@@ -52,6 +52,7 @@ namespace WindowFit
             // get the same name.
             string file = $"WinFit_{src}_{DateTime.Now:yyyyMMdd_HHmmss}.dmp";
             string dir = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CrashDumps");
+            System.IO.Directory.CreateDirectory(dir);
             DumpHelper.WriteMiniDump(System.IO.Path.Combine(dir, file));
         }
     }

@@ -85,7 +85,7 @@ namespace WindowFit
             try
             {
                 var uri = new Uri(url);
-                string faviconUrl = uri.Scheme + "://" + uri.Host + "/favicon.ico";
+                string faviconUrl = uri.Scheme + "://" + uri.Authority + "/favicon.ico";
 
                 using var client = new System.Net.Http.HttpClient();
                 byte[] data = await client.GetByteArrayAsync(faviconUrl);

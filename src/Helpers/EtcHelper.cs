@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System;
+using System.IO;
 using System.Text;
 using System.Text.Json;
 using WindowFit.Native;
@@ -38,6 +39,33 @@ namespace WindowFit.Helpers
         public static void WriteINI(String section, String key, String msg, String path)
         {
             Kernel32.WritePrivateProfileString(section, key, msg, path);
+        }
+
+        /// <summary>
+        /// MySetting.json을 읽는다. 파일이 없거나 읽을 수 없으면 기본값
+        /// </summary>
+        public static MySetting LoadSetting(String path)
+        {
+            try
+            {
+                if (File.Exists(path))
+                    return System.Text.Json.JsonSerializer.Deserialize<MySetting>(File.ReadAllText(path)) ?? new MySetting();
+            }
+            catch (Exception)
+            {
+            }
+            return new MySetting();
+        }
+
+        public static void SaveSetting(MySetting setting, String path)
+        {
+            try
+            {
+                File.WriteAllText(path, System.Text.Json.JsonSerializer.Serialize(setting));
+            }
+            catch (Exception)
+            {
+            }
         }
 
         public static Boolean RunDailyTask()

@@ -73,13 +73,12 @@ namespace WindowFit.View
                 else
                     this.progressBar.IsIndeterminate = indeterminate;
 
-                // This part runs on the caller's thread; SetDescription marshals itself, but
-                // UpdatePercentText does not, so a worker-thread call with false reaches the catch
-                // and returns false.
+                // This part runs on the caller's thread; SetDescription marshals itself, and
+                // UpdatePercentText is invoked on the UI thread.
                 if (indeterminate)
                     SetDescription("다운로드 중...");
                 else
-                    UpdatePercentText();
+                    base.Dispatcher.Invoke(UpdatePercentText);
 
                 return true;
             }

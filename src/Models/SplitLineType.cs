@@ -1,0 +1,14 @@
+namespace WindowFit.Models
+{
+    public enum SplitLineType
+    {
+        NONE,
+        VERTICAL,
+        HORIZONTAL
+    }
+
+    public enum SplitMode
+    {
+        SingleZone
+    }
+}

@@ -1,0 +1,8 @@
+namespace WindowFit
+{
+    public enum Theme
+    {
+        Default,
+        DarkMode,
+    }
+}
