@@ -90,7 +90,8 @@ namespace WindowFit
                 using var client = new System.Net.Http.HttpClient();
                 byte[] data = await client.GetByteArrayAsync(faviconUrl);
 
-                using var ms = new MemoryStream(data);
+                // GDI+는 이미지가 살아 있는 동안 스트림을 읽으므로 닫지 않는다
+                var ms = new MemoryStream(data);
 
                 return Image.FromStream(ms);
             }

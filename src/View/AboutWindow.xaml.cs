@@ -32,9 +32,9 @@ namespace WindowFit.View
                 var jsonText = File.ReadAllText(settingFilePath);
                 var setting = JsonConvert.DeserializeObject<MySetting>(jsonText);
 
-                // A missing or empty Theme leaves the colors defined in XAML untouched; a null
-                // result from deserializing an empty file would throw here.
-                if (string.IsNullOrEmpty(setting.Theme) == false)
+                // A missing or empty Theme, or an empty file that deserializes to null, leaves the
+                // colors defined in XAML untouched.
+                if (string.IsNullOrEmpty(setting?.Theme) == false)
                 {
                     // Only the exact, case-sensitive value "Dark" selects dark mode; any other
                     // non-empty value falls back to the light colors.

@@ -630,10 +630,15 @@ namespace WindowFit.View
                 //경계면 드래그 중표시 변경
                 if (resizeAxisIsX == true)
                 {
-                    // With Shift held, the border snaps to the middle of the parent zone that the
+                    // With Shift held, the border snaps to the middle of the ancestor zone that the
                     // split belongs to.
                     if (isHalfDivid == true) //마우스 위치를 갱신
-                        _mousePosSafe.X = activeZone.Parent.refBounds.Value.Left + activeZone.Parent.refBounds.Value.Width / 2;
+                    {
+                        MyZone owner = activeZone.Parent;
+                        while (owner.lineType != SplitLineType.VERTICAL || owner.Children[0].refBounds.RightIndex != resizeTargetIndex)
+                            owner = owner.Parent;
+                        _mousePosSafe.X = owner.refBounds.Value.Left + owner.refBounds.Value.Width / 2;
+                    }
 
                     before = _layout.posX[resizeTargetIndex];
                     _layout.posX[resizeTargetIndex] = _mousePosSafe.X;
@@ -641,7 +646,12 @@ namespace WindowFit.View
                 else
                 {
                     if (isHalfDivid == true) //마우스 위치를 갱신
-                        _mousePosSafe.Y = activeZone.Parent.refBounds.Value.Top + activeZone.Parent.refBounds.Value.Height / 2;
+                    {
+                        MyZone owner = activeZone.Parent;
+                        while (owner.lineType != SplitLineType.HORIZONTAL || owner.Children[0].refBounds.BottomIndex != resizeTargetIndex)
+                            owner = owner.Parent;
+                        _mousePosSafe.Y = owner.refBounds.Value.Top + owner.refBounds.Value.Height / 2;
+                    }
 
                     before = _layout.posY[resizeTargetIndex];
                     _layout.posY[resizeTargetIndex] = _mousePosSafe.Y;

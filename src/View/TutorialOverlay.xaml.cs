@@ -37,9 +37,9 @@ namespace WindowFit.View
             Topmost = false;
 
             Loaded += TutorialOverlay_Loaded;
-            _anchorWindow.LocationChanged += (_, __) => RequestReposition();
-            _anchorWindow.SizeChanged += (_, __) => RequestReposition();
-            _anchorWindow.StateChanged += (_, __) => RequestReposition();
+            _anchorWindow.LocationChanged += RequestReposition;
+            _anchorWindow.SizeChanged += RequestReposition;
+            _anchorWindow.StateChanged += RequestReposition;
 
             _repositionTimer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(80) };
             _repositionTimer.Tick += (s, e) =>
@@ -51,9 +51,18 @@ namespace WindowFit.View
                 }
             };
             _repositionTimer.Start();
+
+            // 닫힌 뒤에는 타이머와 앵커 이벤트가 오버레이를 붙잡지 않도록 해제
+            Closed += (_, __) =>
+            {
+                _repositionTimer.Stop();
+                _anchorWindow.LocationChanged -= RequestReposition;
+                _anchorWindow.SizeChanged -= RequestReposition;
+                _anchorWindow.StateChanged -= RequestReposition;
+            };
         }
 
-        private void RequestReposition() => _repositionPending = true;
+        private void RequestReposition(object sender, EventArgs e) => _repositionPending = true;
 
         private void TutorialOverlay_Loaded(object sender, RoutedEventArgs e)
         {
@@ -84,8 +93,10 @@ namespace WindowFit.View
             Left = pos.X / dpi.DpiScaleX;
             Top = pos.Y / dpi.DpiScaleY;
 
-            Width = _anchorWindow.ActualWidth;
-            Height = _anchorWindow.ActualHeight;
+            // 위치가 클라이언트 영역 기준이므로 크기도 제목 표시줄과 테두리를 뺀 클라이언트 영역
+            var client = (FrameworkElement)VisualTreeHelper.GetChild(_anchorWindow, 0);
+            Width = client.ActualWidth;
+            Height = client.ActualHeight;
         }
 
         private DpiScale GetDpiScale()
@@ -199,6 +210,10 @@ namespace WindowFit.View
         {
             double cx, cy;
 
+            // Border의 크기도 미리 측정
+            Callout.Measure(new System.Windows.Size(double.PositiveInfinity, double.PositiveInfinity));
+            Callout.Arrange(new Rect(new System.Windows.Point(0, 0), Callout.DesiredSize));
+
             if (target.IsEmpty)
             {
                 // 중앙 배치
@@ -252,10 +267,6 @@ namespace WindowFit.View
                     cy = Math.Max(8, Math.Min(Height - Callout.ActualHeight - 8, target.Top));
                 }
             }
-
-            // Border의 크기도 미리 측정
-            Callout.Measure(new System.Windows.Size(double.PositiveInfinity, double.PositiveInfinity));
-            Callout.Arrange(new Rect(new System.Windows.Point(0, 0), Callout.DesiredSize));
 
             // Rounded to whole units to keep the callout text sharp.
             Canvas.SetLeft(Callout, Math.Round(cx));
